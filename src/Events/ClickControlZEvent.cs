@@ -1,0 +1,6 @@
+using Prism.Events;
+
+namespace DravoTo.Events
+{
+    public class ClickControlZEvent : PubSubEvent { }
+}

@@ -1,0 +1,9 @@
+using Prism.Events;
+
+namespace DravoTo.Events
+{
+    /// <summary>
+    /// Carries no payload; EnableWriteButtonEvent is its counterpart.
+    /// </summary>
+    class DisableWriteButtonEvent : PubSubEvent { }
+}
