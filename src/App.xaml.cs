@@ -1,8 +1,11 @@
 using DravoTo.Models;
+using DravoTo.Models.Definitions;
 using DravoTo.Properties;
+using DravoTo.ViewModels;
 using DravoTo.Views;
 using MahApps.Metro;
 using Microsoft.Win32;
+using Prism.Events;
 using Prism.Ioc;
 using Prism.Unity;
 using System;
@@ -23,6 +26,42 @@ namespace DravoTo
 		/// </summary>
 		/// <returns></returns>
 		protected override Window CreateShell() => this.Container.Resolve<MainWindow>();
+
+		/// <summary>
+		/// 型の登録
+		/// </summary>
+		/// <param name="containerRegistry"></param>
+		protected override void RegisterTypes(IContainerRegistry containerRegistry) {
+			// The event aggregator is made here, on the UI thread, and shared under both names.
+			var eventAggregator = new EventAggregator();
+			containerRegistry.RegisterInstance<IEventAggregator>(eventAggregator);
+			containerRegistry.RegisterInstance(eventAggregator);
+
+			containerRegistry.RegisterSingleton<ILogger, Logger>();
+			containerRegistry.RegisterSingleton<IUSBDriver, USBDriver>();
+			containerRegistry.RegisterSingleton<IIOManager, IOManager>();
+			containerRegistry.RegisterSingleton<MessageWindowGenerator>();
+			containerRegistry.RegisterSingleton<IMessageWindowGenerator, MessageWindowGenerator>();
+
+			containerRegistry.RegisterSingleton<KeyboardData>();
+			containerRegistry.RegisterSingleton<AppConfigData>();
+			containerRegistry.RegisterSingleton<PropertyData>();
+			containerRegistry.RegisterSingleton<KeyboardLibrary>();
+			containerRegistry.RegisterSingleton<KeyboardDriver>();
+			containerRegistry.RegisterSingleton<ToolUtility>();
+			containerRegistry.RegisterSingleton<LiteralResourcesLoader>();
+			containerRegistry.RegisterSingleton<ResourceManager>();
+			containerRegistry.RegisterSingleton<FileManager>();
+			containerRegistry.RegisterSingleton<UpdateChecker>();
+			containerRegistry.RegisterSingleton<ScreenManager>();
+			// VirtualKeyViewModel works on the keymap page's own instance.
+			containerRegistry.RegisterSingleton<KeymapPageViewModel>();
+
+			// 画面遷移先の登録
+			containerRegistry.RegisterForNavigation<StartPage>();
+			containerRegistry.RegisterForNavigation<KeymapPage>();
+			containerRegistry.RegisterForNavigation<FirmupPage>();
+		}
 
 		/// <summary>
 		/// 起動開始
@@ -167,7 +206,7 @@ namespace DravoTo
 			// the named mutex, this copy shows a message and shuts down.
 			if (mutex.WaitOne(0, false) == false) {
 				// アプリケーションが起動済みの場合
-				MessageBox.Show(Properties.Resources.MultipleStartUp_DetailLabel, Properties.Resources.MultipleStartUp_WindowTitle);
+				MessageBox.Show(DravoTo.Properties.Resources.MultipleStartUp_DetailLabel, DravoTo.Properties.Resources.MultipleStartUp_WindowTitle);
 				mutex.Close();
 				// Null marks that this copy never owned the mutex, so FreeMutex skips
 				// ReleaseMutex, which would throw for a non-owner.

@@ -490,7 +490,7 @@ namespace DravoTo.Models
             KeyboardSeries series = this.keyboardLibrary.GetKeyboardSeries(this.keyboardData.TypeNumber);
             switch (series)
             {
-                case KeyboardSeries.poker:
+                case KeyboardSeries.SYROVO_Classic:
                     {
                         // The ?? wildcard matches a two-character version suffix, so a descending
                         // name sort puts the highest version first.
@@ -506,8 +506,8 @@ namespace DravoTo.Models
                         }
                     }
 
-                case KeyboardSeries.hybrid_usb:
-                case KeyboardSeries.hybrid_bt:
+                case KeyboardSeries.SYROVO_Hybrid:
+                case KeyboardSeries.SYROVO_Hybrid_TypeS:
                     {
                         KeyboardLayoutType layout = this.keyboardLibrary.GetKeyboardLayoutType(this.keyboardData.TypeNumber);
                         switch (layout)

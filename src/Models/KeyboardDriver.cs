@@ -1214,7 +1214,7 @@ namespace DravoTo.Models
                 // Only application firmware at or above the old-version threshold supports the
                 // high-byte table. Otherwise only single-byte keymaps are read.
                 if (ToolUtility.CompareFirmVersion(keyboardData.FirmVersion, oldFirmVersion) >= 0 &&
-                    keyboardData.RunningFirmware == RunningFirmwareState.Application)
+                    keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware)
                 {
                     // The keyboard which has new firmware.
                     var series = keyboardLibrary.GetKeyboardSeries(keyboardData.TypeNumber);

@@ -8,6 +8,7 @@ namespace DravoTo.Models
         SYROVO_Classic = 0,
         SYROVO_Hybrid = 1,
         SYROVO_Hybrid_TypeS = 2,
-        SYROVO_Classic_TypeS = 3
+        SYROVO_Classic_TypeS = 3,
+        Unknown = 99
     }
 }

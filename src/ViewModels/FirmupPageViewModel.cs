@@ -81,7 +81,7 @@ namespace DravoTo.ViewModels
     {
       // The running-firmware state picks which of the two current-version labels shows; any other
       // state leaves both visibilities as they were.
-      if (this.keyboardData.RunningFirmware == RunningFirmwareState.GotoBootFirmware)
+      if (this.keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware)
       {
         this.PrevVersionVisibility = Visibility.Visible;
         this.PrevVersionBootVisibility = Visibility.Hidden;
@@ -116,7 +116,7 @@ namespace DravoTo.ViewModels
         // the current version compared with the file's version. A result of 0 or more means the
         // file is the same as or older than the installed version, for example "1.02" against
         // "1.02" or "1.01".
-        if ((this.keyboardData.RunningFirmware == RunningFirmwareState.GotoBootFirmware) &&
+        if ((this.keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware) &&
             (ToolUtility.CompareFirmVersion(this.PrevVersion as string, this.NextVersion as string) >= 0))
         {
           this.VersionCautionLabelVisibility = Visibility.Visible;
@@ -335,7 +335,7 @@ namespace DravoTo.ViewModels
       // stays up.
       var writeToSYROVOResult = await this.keyboardDriver.Firmup(this.currentFirmData, this.keyboardData);
 
-      if (writeToSYROVOResult != WriteToSYROVOResult.OK)
+      if (writeToSYROVOResult != WriteToSYROVOResult.Success)
       {
         this.ShowFirmUpPage();
         if (writeToSYROVOResult == WriteToSYROVOResult.ModeMismatchError)
@@ -429,7 +429,7 @@ namespace DravoTo.ViewModels
       this.CurrentKeyboardFnmode = fnMode;
       // The radio selection follows the virtual keyboard's layer: 0 for the normal layer, 1 for
       // the Fn layer.
-      if (fnMode == FnMode.NonFn)
+      if (fnMode == FnMode.Normal)
       {
         this.SelectedFnKeyNo = 0;
       }
@@ -443,7 +443,7 @@ namespace DravoTo.ViewModels
     {
       // The virtual Fn key is toggled only when the selection and the current layer disagree, so
       // picking the already active layer does nothing.
-      if (((this.CurrentKeyboardFnmode == FnMode.NonFn) && (this.SelectedFnKeyNo == 1))
+      if (((this.CurrentKeyboardFnmode == FnMode.Normal) && (this.SelectedFnKeyNo == 1))
         || ((this.CurrentKeyboardFnmode == FnMode.WithFn) && (this.SelectedFnKeyNo == 0)))
       {
         this.eventAggregator.GetEvent<ClickVirtualFnKeyEvent>().Publish();

@@ -6,7 +6,6 @@ using DravoTo.Models;
 using DravoTo.Models.Definitions;
 using DravoTo.Views;
 using DravoTo.Events.Update;
-using DravoTo.Events.NotifyFinishProcess;
 using DravoTo.Events.KeymapPage;
 using DravoTo.Events.Click;
 using DravoTo.Events.EditMenu;
@@ -172,25 +171,25 @@ namespace DravoTo.ViewModels
         public bool IsRightShiftSelected
         {
             get { return isRightShiftSelected; }
-            set { SetProperty(ref isRightShiftSelected, value); }
+            set { if (value) { IsLeftShiftSelected = false; } SetProperty(ref isRightShiftSelected, value); }
         }
         bool isRightCtrlSelected;
         public bool IsRightCtrlSelected
         {
             get { return isRightCtrlSelected; }
-            set { SetProperty(ref isRightCtrlSelected, value); }
+            set { if (value) { IsLeftCtrlSelected = false; } SetProperty(ref isRightCtrlSelected, value); }
         }
         bool isRightGUISelected;
         public bool IsRightGUISelected
         {
             get { return isRightGUISelected; }
-            set { SetProperty(ref isRightGUISelected, value); }
+            set { if (value) { IsLeftGUISelected = false; } SetProperty(ref isRightGUISelected, value); }
         }
         bool isRightAltSelected;
         public bool IsRightAltSelected
         {
             get { return isRightAltSelected; }
-            set { SetProperty(ref isRightAltSelected, value); }
+            set { if (value) { IsLeftAltSelected = false; } SetProperty(ref isRightAltSelected, value); }
         }
         string normalKeyContent = "";
         public string NormalKeyContent
@@ -344,7 +343,7 @@ namespace DravoTo.ViewModels
                 // running. In every other case the list shows its first entry.
                 if (keyboardData.DipSwitch[5] == false
                     && 0 <= ToolUtility.CompareFirmVersion(keyboardData.FirmVersion, oldFirmVersion)
-                    && keyboardData.RunningFirmware == Firmware.Normal)
+                    && keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware)
                 {
                     // This is the reverse of that mapping: a setting of 3 selects index 2, the
                     // third entry in SleepSetting.
@@ -425,7 +424,7 @@ namespace DravoTo.ViewModels
         {
             // Publishes only when the selected tab does not match the current mode. A tab change
             // caused by the mode itself does not toggle it back.
-            if (currentAssignKeyboardFnMode == FnMode.NoFn && SelectedAssignFnKeyNo == 1
+            if (currentAssignKeyboardFnMode == FnMode.Normal && SelectedAssignFnKeyNo == 1
                 || currentAssignKeyboardFnMode == FnMode.WithFn && SelectedAssignFnKeyNo == 0)
             {
                 eventAggregator.GetEvent<ClickAssignFnKeyEvent>().Publish();
@@ -616,9 +615,9 @@ namespace DravoTo.ViewModels
 
         Stack<WriteToKeyboardData> history = new Stack<WriteToKeyboardData>();
 
-        WriteToKeyboardData currentKeymapData = new WriteToKeyboardData(new KeymapData(), Models.Definitions.SleepSetting.ThirtyMinutes);
+        WriteToKeyboardData currentKeymapData = new WriteToKeyboardData(new KeymapData(), Models.SleepSetting.ThirtyMinutes);
 
-        WriteToKeyboardData DefaultKeymapDataBeforeWrite = new WriteToKeyboardData(new KeymapData(), Models.Definitions.SleepSetting.ThirtyMinutes);
+        WriteToKeyboardData DefaultKeymapDataBeforeWrite = new WriteToKeyboardData(new KeymapData(), Models.SleepSetting.ThirtyMinutes);
 
         /// <summary>
         /// set currentKeymapData to history
@@ -688,7 +687,7 @@ namespace DravoTo.ViewModels
             // The current state is pushed before any edit so that Undo can return to it. The
             // branches below that reject the input pop this entry again.
             PushCurrentKeymapToHistory();
-            if (fnMode == FnMode.NoFn)
+            if (fnMode == FnMode.Normal)
             {
                 // With modifiers, the modifier bits go in the upper byte and the usage id in the
                 // lower byte. For example, 66 * 256 + 4 = 16900. This is only done when usageId
@@ -740,7 +739,7 @@ namespace DravoTo.ViewModels
 
 
             // Only normal-layer edits can force a companion with-Fn value.
-            if (fnMode == FnMode.NoFn)
+            if (fnMode == FnMode.Normal)
             {
                 // A negative value means this usage id needs no fixed with-Fn key on this key,
                 // type and DIP switch setting.
@@ -779,7 +778,7 @@ namespace DravoTo.ViewModels
             IsSelectionChanged = false;
             // NoData leaves the current sleep setting as it is. Subtracting 1 from NoData would
             // not give a valid list index.
-            if (sleepSetting != Models.Definitions.SleepSetting.NoData)
+            if (sleepSetting != Models.SleepSetting.NoPowerSaving)
             {
                 currentKeymapData.SleepSetting = sleepSetting;
                 SelectedSleepTimeNo = (int)currentKeymapData.SleepSetting - 1; // "-1" is needed because SelectedSleepTimeNo corresponds to list index
@@ -800,7 +799,7 @@ namespace DravoTo.ViewModels
             // The popped entry becomes currentKeymapData itself. From here on, later edits change
             // that object.
             currentKeymapData = PopKeymapFromHistory();
-            if (currentKeymapData.SleepSetting != Models.Definitions.SleepSetting.NoData)
+            if (currentKeymapData.SleepSetting != Models.SleepSetting.NoPowerSaving)
             {
                 SelectedSleepTimeNo = (int)currentKeymapData.SleepSetting - 1; // "-1" is needed because SelectedSleepTimeNo corresponds to list index
             }
@@ -862,7 +861,7 @@ namespace DravoTo.ViewModels
         {
             // Same rule for the virtual keyboard: publish only when the selected tab differs from
             // fnModeForVirtualKey.
-            if ((fnModeForVirtualKey == FnMode.NoFn && SelectedFnKeyNo == 1
+            if ((fnModeForVirtualKey == FnMode.Normal && SelectedFnKeyNo == 1
                 || fnModeForVirtualKey == FnMode.WithFn && SelectedFnKeyNo == 0))
             {
                 eventAggregator.GetEvent<ClickVirtualFnKeyEvent>().Publish();
@@ -967,7 +966,7 @@ namespace DravoTo.ViewModels
                 // Same three conditions as the sleep display in ResetKeymapPage.
                 if (keyboardData.DipSwitch[5] == false
                     && 0 <= ToolUtility.CompareFirmVersion(keyboardData.FirmVersion, oldFirmVersion)
-                    && keyboardData.RunningFirmware == Firmware.Normal)
+                    && keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware)
                 {
                     IsNeedToWriteSleepSetting = true;
                 }
@@ -995,7 +994,7 @@ namespace DravoTo.ViewModels
             // the normal firmware running.
             if (currentKeyboardSeries != KeyboardSeries.Unknown 
                 && 0 <= ToolUtility.CompareFirmVersion(keyboardData.FirmVersion, oldFirmVersion)
-                && keyboardData.RunningFirmware == Firmware.Normal)
+                && keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware)
             {
                 IsShortCutEnable = true;
                 ShortCutVisibility = Visibility.Visible;
@@ -1113,7 +1112,7 @@ namespace DravoTo.ViewModels
         void UpdateVirtualFnTabEventListener(FnMode fnMode)
         {
             fnModeForVirtualKey = fnMode;
-            if (fnMode == FnMode.NoFn)
+            if (fnMode == FnMode.Normal)
             {
                 SelectedFnKeyNo = 0;
             }
@@ -1175,7 +1174,7 @@ namespace DravoTo.ViewModels
         void UpdateAssignFnTabEventListener(FnMode fnMode)
         {
             currentAssignKeyboardFnMode = fnMode;
-            if (fnMode == FnMode.NoFn)
+            if (fnMode == FnMode.Normal)
             {
                 SelectedAssignFnKeyNo = 0;
             }

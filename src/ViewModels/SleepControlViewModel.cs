@@ -1,4 +1,3 @@
-using DravoTo.Messages;
 using DravoTo.Models;
 using Prism.Commands;
 using Prism.Events;

@@ -1,6 +1,5 @@
 using DravoTo.Models;
 using DravoTo.Views;
-using DravoTo.Views.Pages;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;

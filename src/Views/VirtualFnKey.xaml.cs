@@ -84,7 +84,7 @@ namespace DravoTo.Views
                 MaskForClicked.Fill = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(204, 204, 204));
 
 
-                if (currentFnMode == FnMode.OFF)
+                if (currentFnMode == FnMode.Normal)
                 {
                     MaskForClicked.Visibility = System.Windows.Visibility.Hidden;
                 }
@@ -100,7 +100,7 @@ namespace DravoTo.Views
                 // Any other colour gets a dark grey mask (51,51,51) instead.
                 MaskForClicked.Fill = new System.Windows.Media.SolidColorBrush(System.Windows.Media.Color.FromRgb(51, 51, 51));
 
-                if (currentFnMode == FnMode.OFF)
+                if (currentFnMode == FnMode.Normal)
                 {
                     MaskForClicked.Visibility = System.Windows.Visibility.Hidden;
                 }
@@ -121,7 +121,7 @@ namespace DravoTo.Views
         /// <param name="entity"></param>
         private void NotificateCurrentKeymapPageStateEventListener(NotificateCurrentKeymapPageStateEventEntity entity)
         {
-            if (entity.keymapPageState == KeymapPageState.VIRTUAL_FN_MODE)
+            if (entity.keymapPageState == KeymapPageState.Normal)
             {
                 canMouseOver = true;
             }

@@ -191,13 +191,13 @@ namespace DravoTo.Views
 
 
         /// <summary>
-        /// Hover masks respond only in the Viewing state. While an assign key is clicked, the hover
-        /// outline gets a 3.0 stroke. The Viewing and ClickedCancelKey states remove the stroke,
+        /// Hover masks respond only in the Normal state. While an assign key is clicked, the hover
+        /// outline gets a 3.0 stroke. The Normal state removes the stroke,
         /// and any other state keeps the current thickness.
         /// </summary>
         private void NotificateCurrentKeymapPageStateEventListener(NotificateCurrentKeymapPageStateEventEntity entity)
         {
-            if (entity.keymapPageState == KeymapPageState.Viewing)
+            if (entity.keymapPageState == KeymapPageState.Normal)
             {
                 this.canMouseOver = true;
             }
@@ -209,8 +209,7 @@ namespace DravoTo.Views
 
             switch (entity.keymapPageState)
             {
-                case KeymapPageState.Viewing:
-                case KeymapPageState.ClickedCancelKey:
+                case KeymapPageState.Normal:
                     this.MaskForOver.StrokeThickness = this.EnterMaskForOver.StrokeThickness = 0.0;
                     break;
                 case KeymapPageState.ClickedAssignKey:
@@ -476,7 +475,7 @@ namespace DravoTo.Views
                 // The shortcut badge and tooltip appear only when the code is a shortcut and the
                 // running firmware is High. Otherwise both are cleared, so a badge from an earlier
                 // update never stays behind.
-                if (256 <= currentCode && keyboardData.RunningFirmware == HighLowType.High)
+                if (256 <= currentCode && keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware)
                 {
                     this.ShortCutCircleImage.Visibility = System.Windows.Visibility.Visible;
 
@@ -533,7 +532,7 @@ namespace DravoTo.Views
                     UpdateLabel(currentCode, keyboardColorType, keyboardLayoutType);
                 }
 
-                if (256 <= currentCode && keyboardData.RunningFirmware == HighLowType.High)
+                if (256 <= currentCode && keyboardData.RunningFirmware == RunningFirmwareState.AppFirmware)
                 {
                     this.ShortCutCircleImage.Visibility = System.Windows.Visibility.Visible;
 
