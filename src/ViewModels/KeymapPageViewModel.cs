@@ -1262,14 +1262,14 @@ namespace DravoTo.ViewModels
         public void OnNavigatedTo(NavigationContext navigationContext)
         {
             logger.Info("On");
-            // DefaultSleepSetting must be set before ResetKeymapPage, which compares against it
-            // through UpdateAfterKeymapChange.
-            DefaultSleepSetting = keyboardLibrary.GetDefaultSleepSetting(currentKeyboardSeries, keyboardData.DipSwitch[5], keyboardData.RunningFirmware, keyboardData.FirmVersion, keyboardData.TypeNumber);
             Subscribe();
             // CheckIsNeedToWriteSleepSetting and CheckIsShortcutEnable must run before
             // ResetKeymapPage, which reads currentKeyboardSeries and their flags.
             CheckIsNeedToWriteSleepSetting(keyboardData);
             CheckIsShortcutEnable(keyboardData);
+            // DefaultSleepSetting must be set before ResetKeymapPage, which compares against it
+            // through UpdateAfterKeymapChange.
+            DefaultSleepSetting = keyboardLibrary.GetDefaultSleepSetting(currentKeyboardSeries, keyboardData.DipSwitch[5], keyboardData.RunningFirmware, keyboardData.FirmVersion, keyboardData.TypeNumber);
             ResetKeymapPage();
         }
     }

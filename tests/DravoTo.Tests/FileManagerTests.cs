@@ -5,15 +5,19 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
 using System.Runtime.Serialization;
-using System.Text;
 using Xunit;
 
 namespace DravoTo.Tests
 {
 	/// <summary>
-	/// Keymap files, .hfb firmware files and AppConfig.json through FileManager as the program
-	/// builds it, on files written to a temporary folder.
+	/// Keymap files and AppConfig.json through FileManager as the program builds it, on files
+	/// written to a temporary folder. No IIOManager can be loaded under Mono (its
+	/// LoadResrouceFileAsBitmapImage returns a WPF BitmapImage), so LoadKeymap and LoadFirmware,
+	/// which read through it, are not called: a keymap file is read here as LoadKeymap reads it
+	/// and handed to FileManager's own checks (CheckConfigFileFormat).
 	/// </summary>
 	public class FileManagerTests : IDisposable
 	{
@@ -51,7 +55,24 @@ namespace DravoTo.Tests
 
 		private FileManager FileManager(KeyboardData keyboard, AppConfigData appConfig = null)
 		{
-			return new FileManager(logger, appConfig ?? new AppConfigData(), this.toolUtility, keyboard, this.keyboardLibrary, new IOManager());
+			return new FileManager(logger, appConfig ?? new AppConfigData(), this.toolUtility, keyboard, this.keyboardLibrary, null);
+		}
+
+		/// <summary>
+		/// What LoadKeymap does after reading the file: deserialize, then CheckConfigFileFormat.
+		/// </summary>
+		private ConfigData Open(string path, KeyboardData keyboard)
+		{
+			ConfigData configData = JsonConvert.DeserializeObject<ConfigData>(File.ReadAllText(path));
+			try
+			{
+				typeof(FileManager).GetMethod("CheckConfigFileFormat", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(this.FileManager(keyboard), new object[] { configData, keyboard });
+			}
+			catch (TargetInvocationException e)
+			{
+				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+			}
+			return configData;
 		}
 
 		/// <summary>
@@ -67,25 +88,10 @@ namespace DravoTo.Tests
 			return path;
 		}
 
-		/// <summary>
-		/// A .hfb file: CRC, two bytes after which the CRC is 0, zeros, and the 16-byte trailer
-		/// (applicable keyboard, version bytes 00 02 01 05, six spare bytes). The zeros keep the CRC
-		/// at 0, so ToolUtility.CheckCRC finds the file's CRC on those two bytes and the trailer.
-		/// </summary>
-		private byte[] Firmware(int size, string appliableKeyboard)
-		{
-			byte[] trailer = Encoding.ASCII.GetBytes(appliableKeyboard).Concat(new byte[] { 0x00, 0x02, 0x01, 0x05 }).Concat(new byte[6]).ToArray();
-			byte[] Search(Func<byte[], bool> fits) => Enumerable.Range(0, 0x10000).Select(x => new byte[] { (byte)(x >> 8), (byte)x }).First(fits);
-			byte[] lead = Search(x => this.toolUtility.CheckCRC(x, new byte[2]));
-			byte[] leadAndTrailer = lead.Concat(trailer).ToArray();
-			byte[] crc = Search(x => this.toolUtility.CheckCRC(leadAndTrailer, x));
-			return crc.Concat(lead).Concat(new byte[size - 20]).Concat(trailer).ToArray();
-		}
-
 		[Theory]
 		[InlineData(English)]
 		[InlineData(Japanese)]
-		public void WriteKeymapThenLoadKeymapGivesSameKeymapAndSleepSetting(string typeNumber)
+		public void WriteKeymapThenOpenGivesSameKeymapAndSleepSetting(string typeNumber)
 		{
 			KeyboardData keyboard = this.Keyboard(typeNumber);
 			var keymap = new KeymapData(keyboard.Keymap);
@@ -95,7 +101,7 @@ namespace DravoTo.Tests
 			string path = Path.Combine(this.folder, "keymap.json");
 
 			this.FileManager(keyboard).WriteKeymap(new WriteToKeyboardData(keymap, SleepSetting.FiftyMinutes), path);
-			ConfigData opened = this.FileManager(keyboard).LoadKeymap(path, keyboard);
+			ConfigData opened = this.Open(path, keyboard);
 
 			Assert.Equal(keymap.Normal, opened.Keymap.Normal);
 			Assert.Equal(keymap.WithFn, opened.Keymap.WithFn);
@@ -103,14 +109,14 @@ namespace DravoTo.Tests
 		}
 
 		[Fact]
-		public void LoadKeymapRefusesFileOfKeyboardWithOtherLayoutOrDipSwitches()
+		public void OpenRefusesFileOfKeyboardWithOtherLayoutOrDipSwitches()
 		{
 			KeyboardData keyboard = this.Keyboard(English);
 
 			string japaneseFile = this.Save(this.Keyboard(Japanese));
-			Assert.True(Assert.Throws<MismatchKeyboardException>(() => this.FileManager(keyboard).LoadKeymap(japaneseFile, keyboard)).IsMismatchKeyboardLayout);
+			Assert.True(Assert.Throws<MismatchKeyboardException>(() => this.Open(japaneseFile, keyboard)).IsMismatchKeyboardLayout);
 			string dipSwitch6File = this.Save(this.Keyboard(English, 6));
-			Assert.False(Assert.Throws<MismatchKeyboardException>(() => this.FileManager(keyboard).LoadKeymap(dipSwitch6File, keyboard)).IsMismatchKeyboardLayout);
+			Assert.False(Assert.Throws<MismatchKeyboardException>(() => this.Open(dipSwitch6File, keyboard)).IsMismatchKeyboardLayout);
 		}
 
 		[Theory]
@@ -118,7 +124,7 @@ namespace DravoTo.Tests
 		[InlineData("fixed Fn key moved", typeof(InvalidConfigFileException))]
 		[InlineData("usage id out of range", typeof(InvalidConfigFileException))]
 		[InlineData("127 keys", typeof(InvalidConfigFileException))]
-		public void LoadKeymapRefusesEditedFile(string edit, Type expected)
+		public void OpenRefusesEditedFile(string edit, Type expected)
 		{
 			KeyboardData keyboard = this.Keyboard(English);
 			int fn = ConstDefinition.KeyNumber_EnglishLayout_Fn;
@@ -134,66 +140,7 @@ namespace DravoTo.Tests
 				}
 			});
 
-			Assert.Throws(expected, () => this.FileManager(keyboard).LoadKeymap(path, keyboard));
-		}
-
-		[Fact]
-		public void LoadKeymapRefusesTextThatIsNotJson()
-		{
-			KeyboardData keyboard = this.Keyboard(English);
-			string path = Path.Combine(this.folder, "keymap.json");
-			File.WriteAllText(path, "Normal: 41, 30, 31");
-
-			Assert.Throws<FormatException>(() => this.FileManager(keyboard).LoadKeymap(path, keyboard));
-		}
-
-		/// <summary>
-		/// Files holding Control on both layers of the left Fn key that DIP switch 2 makes a
-		/// Control key open with an empty Fn layer there.
-		/// </summary>
-		[Fact]
-		public void LoadKeymapEmptiesFnLayerOfJapaneseLeftFnKeyUnderDipSwitch2()
-		{
-			KeyboardData keyboard = this.Keyboard(Japanese, 2);
-			int leftFn = ConstDefinition.KeyNumber_JapaneseLayout_LeftFn;
-			string path = this.Save(keyboard, configData => configData.Keymap.WithFn[leftFn] = configData.Keymap.Normal[leftFn]);
-
-			ConfigData opened = this.FileManager(keyboard).LoadKeymap(path, keyboard);
-
-			Assert.Equal(0xE0, opened.Keymap.Normal[leftFn]);
-			Assert.Equal(0, opened.Keymap.WithFn[leftFn]);
-		}
-
-		[Fact]
-		public void LoadFirmwareReadsCrcSizeKeyboardAndVersion()
-		{
-			string path = Path.Combine(this.folder, "firmware.hfb");
-			File.WriteAllBytes(path, this.Firmware(this.keyboardLibrary.GetFirmSize(English), "SY0401"));
-
-			FirmData firmData = this.FileManager(this.Keyboard(English)).LoadFirmware(path);
-
-			Assert.Equal(File.ReadAllBytes(path).Take(2), firmData.CRC);
-			Assert.Equal((uint)this.keyboardLibrary.GetFirmSize(English), firmData.FirmSize);
-			Assert.Equal("SY0401", firmData.AppliableKeyboard);
-			Assert.Equal("02.15", firmData.FirmVersion);
-		}
-
-		[Theory]
-		[InlineData("wrong size", typeof(FormatException))]
-		[InlineData("wrong CRC", typeof(FormatException))]
-		[InlineData("other keyboard", typeof(MismatchKeyboardException))]
-		public void LoadFirmwareRefusesFileNotForTheKeyboard(string fault, Type expected)
-		{
-			int size = this.keyboardLibrary.GetFirmSize(English);
-			byte[] file = fault == "wrong size" ? this.Firmware(this.keyboardLibrary.GetFirmSize(Japanese), "SY0401") : this.Firmware(size, fault == "other keyboard" ? "SY0402" : "SY0401");
-			if (fault == "wrong CRC")
-			{
-				file[size / 2] = 1;
-			}
-			string path = Path.Combine(this.folder, "firmware.hfb");
-			File.WriteAllBytes(path, file);
-
-			Assert.Throws(expected, () => this.FileManager(this.Keyboard(English)).LoadFirmware(path));
+			Assert.Throws(expected, () => this.Open(path, keyboard));
 		}
 
 		[Fact]
