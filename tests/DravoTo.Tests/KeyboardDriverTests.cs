@@ -3,6 +3,7 @@ using DravoTo.Models;
 using DravoTo.Models.Definitions;
 using DravoTo.Stubs;
 using Prism.Events;
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
@@ -91,7 +92,9 @@ namespace DravoTo.Tests
         public async Task Firmup_InstallsTheImage_AndReportsProgress()
         {
             var progress = new List<int>();
-            this.eventAggregator.GetEvent<NortificateFirmupProgressEvent>().Subscribe(e => progress.Add(e.CompletedRate));
+            // Subscribers are held weakly, as in Prism, so the handler is kept alive to the end.
+            Action<NortificateFirmupProgressEventEntity> onProgress = e => progress.Add(e.CompletedRate);
+            this.eventAggregator.GetEvent<NortificateFirmupProgressEvent>().Subscribe(onProgress);
             var firmData = this.FirmImage(0x01, 0x02, 0x05, 0x00);
 
             var result = await this.driver.Firmup(firmData, this.ReadKeyboardData());
@@ -102,6 +105,7 @@ namespace DravoTo.Tests
             Assert.Equal(RunningFirmwareState.AppFirmware, this.keyboard.RunningFirmware);
             // 0-9 while the keyboard restarts, 10-90 over the three packets (57, 114, 120 of 120 bytes), 90-99 afterwards.
             Assert.Equal(Enumerable.Range(0, 10).Concat(new[] { 48, 86, 90 }).Concat(Enumerable.Range(90, 10)), progress);
+            GC.KeepAlive(onProgress);
         }
 
         [Fact]
