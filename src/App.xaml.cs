@@ -54,8 +54,6 @@ namespace DravoTo
 			containerRegistry.RegisterSingleton<FileManager>();
 			containerRegistry.RegisterSingleton<UpdateChecker>();
 			containerRegistry.RegisterSingleton<ScreenManager>();
-			// VirtualKeyViewModel works on the keymap page's own instance.
-			containerRegistry.RegisterSingleton<KeymapPageViewModel>();
 
 			// 画面遷移先の登録
 			containerRegistry.RegisterForNavigation<StartPage>();

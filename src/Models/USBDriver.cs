@@ -65,10 +65,14 @@ namespace DravoTo.Models
 
         /// <summary>
         /// Writes one report; returns the number of data bytes written, or -1 when the device is
-        /// gone. A timeout throws TimeoutException.
+        /// gone or none is open. A timeout throws TimeoutException.
         /// </summary>
         public int Send(byte[] sendData, int timeout)
         {
+            if (this.stream == null)
+            {
+                return -1;
+            }
             byte[] report = new byte[this.stream.Device.GetMaxOutputReportLength()];
             Array.Copy(sendData, 0, report, 1, Math.Min(sendData.Length, report.Length - 1));
             try
@@ -85,10 +89,14 @@ namespace DravoTo.Models
 
         /// <summary>
         /// Reads one report of ConstDefinition.BufferSizeUSB bytes; returns null when the device is
-        /// gone. A timeout throws TimeoutException.
+        /// gone or none is open. A timeout throws TimeoutException.
         /// </summary>
         public byte[] Receive(int timeout)
         {
+            if (this.stream == null)
+            {
+                return null;
+            }
             byte[] report;
             try
             {

@@ -354,6 +354,9 @@ namespace DravoTo.ViewModels
         return;
       }
 
+      // The pre-update version has to be captured before Reloaded overwrites it, because the left
+      // Fn check below compares against the old firmware.
+      var oldVersion = this.keyboardData.FirmVersion;
       // The write succeeded but the keyboard could not be read back, which is handled like a
       // failed write.
       if (!(await this.Reloaded(this.currentFirmData.FirmVersion)))
@@ -369,9 +372,6 @@ namespace DravoTo.ViewModels
       this.ShowFirmUpPage();
       this.eventAggregator.GetEvent<StopProcessingEvent>().Publish();
       this.messageWindowGenerator.ShowMessage1004();
-      // The pre-update version has to be captured before it is overwritten, because the left Fn
-      // check below compares against the old firmware.
-      var oldVersion = this.keyboardData.FirmVersion;
       this.keyboardData.FirmVersion = this.currentFirmData.FirmVersion;
       this.keyboardData.RunningFirmware = RunningFirmwareState.AppFirmware;
       // Clearing the loaded file makes the next UpdatePage show the no-file state with writing

@@ -1023,9 +1023,7 @@ namespace DravoTo.ViewModels
             // These two are published and not subscribed, pushing the current DIP switches and
             // sleep setting to their views when the page is entered.
             eventAggregator.GetEvent<UpdateDipSwitchEvent>().Publish(new UpdateDipSwitchEventEntity(keyboardData.DipSwitch, "KeymapDipSwitch"));
-            // At this point currentKeymapData still holds its initial value, because
-            // ResetKeymapPage runs after Subscribe.
-            eventAggregator.GetEvent<UpdateSleepControlEvent>().Publish(new UpdateSleepControlEventEntity(currentKeymapData.SleepSetting, "SleepControl"));
+            eventAggregator.GetEvent<UpdateSleepControlEvent>().Publish(new UpdateSleepControlEventEntity(keyboardData.SleepSetting, "SleepControl"));
 
             eventAggregator.GetEvent<ClickOpenConfigFileMenuEvent>().Subscribe(ClickOpenConfigFileMenuEventListener);
             eventAggregator.GetEvent<ClickSaveConfigFileMenuEvent>().Subscribe(ClickSaveConfigFileMenuEventListener);

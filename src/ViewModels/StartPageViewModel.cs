@@ -1,4 +1,5 @@
 using DravoTo.Events;
+using DravoTo.Events.EditMenu;
 using DravoTo.Models;
 using DravoTo.Properties;
 using DravoTo.Views;
@@ -28,13 +29,14 @@ namespace DravoTo.ViewModels
         private readonly FileManager fileManager;
         private readonly KeyboardLibrary keyboardLibrary;
         private readonly PropertyData propertyData;
+        private readonly UpdateChecker updateChecker;
 
         /// <summary>
         /// 処理中のページの不透明度が変わったことを知らせる
         /// </summary>
         public event Action<double> OnOpacityChanged;
 
-        public StartPageViewModel(ILogger logger, IRegionManager regionManager, IEventAggregator eventAggregator, KeyboardData keyboardData, KeyboardDriver keyboardDriver, IMessageWindowGenerator messageWindowGenerator, FileManager fileManager, KeyboardLibrary keyboardLibrary, PropertyData propertyData)
+        public StartPageViewModel(ILogger logger, IRegionManager regionManager, IEventAggregator eventAggregator, KeyboardData keyboardData, KeyboardDriver keyboardDriver, IMessageWindowGenerator messageWindowGenerator, FileManager fileManager, KeyboardLibrary keyboardLibrary, PropertyData propertyData, UpdateChecker updateChecker)
         {
             this.logger = logger;
             this.regionManager = regionManager;
@@ -45,6 +47,7 @@ namespace DravoTo.ViewModels
             this.fileManager = fileManager;
             this.keyboardLibrary = keyboardLibrary;
             this.propertyData = propertyData;
+            this.updateChecker = updateChecker;
 
             this.SetCommands();
         }
@@ -136,6 +139,7 @@ namespace DravoTo.ViewModels
             // From now on the processing page only dims the start page instead of covering it.
             this.OnOpacityChanged?.Invoke(0.8);
             this.eventAggregator.GetEvent<StopProcessingEvent>().Publish();
+            this.CheckUpdate();
 
             // ブートファームが動いている場合はファームアップページへ
             if (this.keyboardData.RunningFirmware == RunningFirmwareState.BootFirmware)
@@ -182,6 +186,16 @@ namespace DravoTo.ViewModels
             {
                 this.RightFnChangedWarningVisibility = Visibility.Hidden;
             }
+        }
+
+        /// <summary>
+        /// The firmware page's update check, for the help menu's update mark. It is not awaited and
+        /// runs off the UI thread, so the page does not wait for the server.
+        /// </summary>
+        private async void CheckUpdate()
+        {
+            this.propertyData.IsNeedToUpdate = await Task.Run(() => this.updateChecker.CheckUpdateResult());
+            this.eventAggregator.GetEvent<ChangeHelpMenuButtonEnabledEvent>().Publish(new ChangeHelpMenuButtonEnabledEventEntity());
         }
 
         private void ClickCloseButtonEventListener()

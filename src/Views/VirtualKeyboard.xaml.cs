@@ -82,12 +82,12 @@ namespace DravoTo.Views
                 if (viewModel.keyboardData.DipSwitch[1])
                 {
                     FnKeyLeft.Visibility = Visibility.Collapsed;
-                    JapaneseFnKeyRight.Visibility = Visibility.Collapsed;
+                    JapaneseFnKeyRight.Visibility = Visibility.Hidden;
                 }
                 else
                 {
                     FnKeyRight.Visibility = Visibility.Collapsed;
-                    JapaneseFnKeyLeft.Visibility = Visibility.Collapsed;
+                    JapaneseFnKeyLeft.Visibility = Visibility.Hidden;
                 }
             }
         }

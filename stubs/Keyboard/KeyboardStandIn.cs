@@ -241,11 +241,12 @@ namespace DravoTo.Stubs
 		}
 
 		/// <summary>
-		/// The version in an image: the low digit of 4 bytes, 8 to 5 bytes from its end ("12.34").
+		/// The version in an image: the low digit of the 4 bytes 10 bytes from its end ("12.34"), where
+		/// FileManager.LoadFirmware reads it in a file (the 2 CRC bytes at the start change no distance from the end).
 		/// </summary>
 		private static string ImageVersion(byte[] image)
 		{
-			var digits = image.Skip(image.Length - 8).Take(4).Select(b => (b & 0x0F).ToString("X")).ToArray();
+			var digits = image.Skip(image.Length - 10).Take(4).Select(b => (b & 0x0F).ToString("X")).ToArray();
 			return digits[0] + digits[1] + "." + digits[2] + digits[3];
 		}
 	}

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -172,11 +173,13 @@ namespace DravoTo.Tests
         }
 
         /// <summary>
-        /// A 122-byte .hfb image: CRC, 120 bytes of data ending with the four version digits and 4 more bytes.
+        /// A 122-byte .hfb image as FileManager.LoadFirmware reads it: CRC, then 120 bytes ending with
+        /// the 6-character firmware type (16 bytes from the end), the four version digits (10 from the end) and 6 more bytes.
         /// </summary>
         private FirmData FirmImage(params byte[] versionDigits)
         {
-            var body = Enumerable.Range(0, 112).Select(i => (byte)i).Concat(versionDigits).Concat(new byte[4]).ToArray();
+            var body = Enumerable.Range(0, 104).Select(i => (byte)i).Concat(Encoding.ASCII.GetBytes("SY0820"))
+                .Concat(versionDigits).Concat(new byte[6]).ToArray();
             var toolUtility = new ToolUtility();
             // The CRC that the tool's CRC check accepts for this body.
             var crc = Enumerable.Range(0, 0x10000).Select(v => new[] { (byte)(v >> 8), (byte)v }).First(c => toolUtility.CheckCRC(body, c));
