@@ -152,13 +152,13 @@ namespace DravoTo
 			// changes, so the style change is marshalled to the UI dispatcher.
 			System.Windows.Application.Current.Dispatcher.Invoke(() => {
 				ChangeTheme(IsLightTheme);
+				// DynamicResourceを再適用
+				var resources = System.Windows.Application.Current.Resources;
+				// Setting Resources to null and back makes DynamicResource references resolve again
+				// against the newly applied accent and theme.
+				System.Windows.Application.Current.Resources = null;
+				System.Windows.Application.Current.Resources = resources;
 			});
-			// DynamicResourceを再適用
-			var resources = System.Windows.Application.Current.Resources;
-			// Setting Resources to null and back makes DynamicResource references resolve again
-			// against the newly applied accent and theme.
-			System.Windows.Application.Current.Resources = null;
-			System.Windows.Application.Current.Resources = resources;
 		}
 
 		/// <summary>

@@ -111,17 +111,17 @@ namespace DravoTo.Models
             {
                 throw new InvalidConfigFileException();
             }
-            // The DIP comparison indexes configData.DipSwitch up to NumberOfDipsw, so it runs
-            // before the length check below.
+            // The DIP comparison indexes configData.DipSwitch up to NumberOfDipsw, so the length
+            // check runs before it.
+            if (!CheckDipSwitchNumber(configData))
+            {
+                throw new InvalidConfigFileException();
+            }
             if (!CheckDipSwitchFormat(configData))
             {
                 throw new MismatchKeyboardException(configData, false);
             }
             if (!CheckSleepSetting(configData))
-            {
-                throw new InvalidConfigFileException();
-            }
-            if (!CheckDipSwitchNumber(configData))
             {
                 throw new InvalidConfigFileException();
             }

@@ -19,10 +19,10 @@ namespace DravoTo.Models {
 
 		public string LoadResourceFileAsString(string uri) {
 			// The uri must name a resource packaged with the application.
-			Stream str = Application.GetResourceStream(new Uri(uri)).Stream;
-
-			StreamReader sw = new StreamReader(str);
-			return sw.ReadToEnd();
+			using(Stream str = Application.GetResourceStream(new Uri(uri)).Stream)
+			using(StreamReader sw = new StreamReader(str)) {
+				return sw.ReadToEnd();
+			}
 		}
 
 		public BitmapImage LoadResrouceFileAsBitmapImage(string uri) {

@@ -1175,8 +1175,9 @@ namespace DravoTo.Models
                     return keyboardData;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.ErrorByException(ex);
                 return null;
             }
 
@@ -1293,8 +1294,9 @@ namespace DravoTo.Models
                 logger.Info("Keyboard Information : " + keyboardData.ToString());
                 return keyboardData;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                logger.ErrorByException(ex);
                 return null;
             }
             finally

@@ -16,8 +16,10 @@ namespace DravoTo.Models
         public double GetDpiRatio(Window window)
         {
             // 96 DPI is 100% scaling, so the ratio is DpiX / 96; for example 144 DPI gives 1.5.
-            Graphics g = Graphics.FromHwnd(new WindowInteropHelper(window).Handle);
-            return g.DpiX / 96f; //DpiXは横方向
+            using (Graphics g = Graphics.FromHwnd(new WindowInteropHelper(window).Handle))
+            {
+                return g.DpiX / 96f; //DpiXは横方向
+            }
         }
 
         public double GetDpi()

@@ -10,8 +10,8 @@ namespace DravoTo.Models
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
             BitmapImage i = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift_w.png"));
-            // values[0] must already be a bool; a null or unset binding value fails on this cast.
-            if ((bool)values[0])
+            // A null or unset binding value (not yet a bool) shows the "_w" icon.
+            if (values[0] is bool isOn && isOn)
             {
                 // True picks Shift.png, false the "_w" icon; each call makes a new image.
                 i = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift.png"));

@@ -475,9 +475,17 @@ namespace DravoTo.ViewModels
       if (File.Exists(filePath))
       {
         this.FirmDataPath = filePath;
-        // Unlike LoadFirmdata, this load has no exception handling, so a bad file passed in by
-        // navigation is not reported through a message window.
-        this.currentFirmData = this.fileManager.LoadFirmware(filePath);
+        // As in LoadFirmdata, a bad file passed in by navigation is reported through a message
+        // window, and UpdatePage then shows the installed version with no file chosen.
+        try
+        {
+          this.currentFirmData = this.fileManager.LoadFirmware(filePath);
+        }
+        catch (Exception ex) when (ex is FormatException || ex is MismatchKeyboardException || ex is IOException)
+        {
+          this.logger.ErrorByException(ex);
+          if (ex is IOException) this.messageWindowGenerator.ShowMessage9004(); else this.messageWindowGenerator.ShowMessage9014();
+        }
         this.UpdatePage();
       }
 

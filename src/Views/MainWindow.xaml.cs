@@ -44,7 +44,8 @@ namespace DravoTo.Views
 
         ~MainWindow()
         {
-            Unsubscribe();
+            // Subscribe ran only when the constructor found the view model.
+            if (viewModel != null) Unsubscribe();
         }
 
         /// <summary>

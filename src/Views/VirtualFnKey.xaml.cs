@@ -29,6 +29,10 @@ namespace DravoTo.Views
             {
                 viewModel = this.DataContext as VirtualFnKeyViewModel;
                 Subscribe();
+                // A key left behind by a rebuilt keymap view must not react to the live key's
+                // clicks, so it unsubscribes when unloaded and subscribes once more if loaded again.
+                this.Unloaded += (sender, e) => Unsubscribe();
+                this.Loaded += (sender, e) => { Unsubscribe(); Subscribe(); };
             }
         }
 

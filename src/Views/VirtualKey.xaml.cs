@@ -107,12 +107,11 @@ namespace DravoTo.Views
         }
 
         /// <summary>
-        /// The finalizer unsubscribes, and it reads viewModel, which is set only when the
-        /// constructor found a DataContext.
+        /// The finalizer unsubscribes when the constructor found a DataContext and so subscribed.
         /// </summary>
         ~VirtualKey()
         {
-            this.Unsubscribe();
+            if (viewModel != null) this.Unsubscribe();
         }
 
         private void Subscribe()

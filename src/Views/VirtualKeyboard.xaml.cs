@@ -52,7 +52,8 @@ namespace DravoTo.Views
 
         ~VirtualKeyboard()
         {
-            Unsubscribe();
+            // Subscribe ran only when the constructor found the view model.
+            if (viewModel != null) Unsubscribe();
         }
 
         /// <summary>
@@ -152,6 +153,8 @@ namespace DravoTo.Views
                 Enter.Update(currentKeyboardData, currentKeymapData, currentFnMode);
             }
 
+            // rootGrid stays unset until a known layout is built, and then there is nothing to draw.
+            if (rootGrid == null) return;
             // Each child of rootGrid is cast to WrapPanel, so the StackPanel must hold only
             // WrapPanels.
             foreach (WrapPanel wrapPanel in rootGrid.Children)
