@@ -49,7 +49,6 @@ namespace DravoTo.Models
             // whatever produced keymapData.
             logger.Info("------ START --------------------------------");
             ConfigData configData = new ConfigData();
-            ToolUtility toolUtility = new ToolUtility();
             configData.KeyboardLayout = this.keyboardLibrary.GetKeyboardLayoutType(this.keyboardData.TypeNumber);
             configData.TypeNumber = this.keyboardData.TypeNumber;
             configData.DipSwitch = this.keyboardData.DipSwitch;
@@ -58,13 +57,13 @@ namespace DravoTo.Models
 
             // The file is indented JSON of ConfigData; LoadKeymap reads it back with the same
             // serializer, so renaming a ConfigData member changes the file format.
-            string resultStr = JsonConvert.SerializeObject(configData, Formatting.Indented);
-            logger.Debug(resultStr);
+            string json = JsonConvert.SerializeObject(configData, Formatting.Indented);
+            logger.Debug(json);
             try
             {
                 using (StreamWriter sw = new StreamWriter(path))
                 {
-                    sw.Write(resultStr);
+                    sw.Write(json);
                 }
             }
             catch (IOException ex)
@@ -162,8 +161,8 @@ namespace DravoTo.Models
         /// <returns></returns>
         private bool CheckSleepSetting(ConfigData configData)
         {
-            // Accepted values are 0 through 6 inclusive, compared as the enum's underlying int.
-            if ((int)configData.SleepSetting < 0 || (int)configData.SleepSetting > 6)
+            // Accepted values are NoPowerSaving through SixtyMinutes inclusive.
+            if (configData.SleepSetting < SleepSetting.NoPowerSaving || configData.SleepSetting > SleepSetting.SixtyMinutes)
             {
                 logger.Error("SleepSetting is Invalid,please check the file.");
                 return false;
@@ -199,7 +198,7 @@ namespace DravoTo.Models
         private bool CheckDipSwitchNumber(ConfigData configData)
         {
             // The file must carry exactly six DIP switch values.
-            if (configData.DipSwitch.Length != 6)
+            if (configData.DipSwitch.Length != ConstDefinition.NumberOfDipsw)
             {
                 logger.Error("DipSwitch's number is Invalid,please check the file.");
                 return false;
@@ -259,12 +258,12 @@ namespace DravoTo.Models
                     // in both layers. Otherwise index 13 may be 1 or 2.
                     if (configData.DipSwitch[1])
                     {
-                        if (configData.Keymap.Normal[4] != 1)
+                        if (configData.Keymap.Normal[ConstDefinition.KeyNumber_JapaneseLayout_RightFn] != 1)
                         {
                             logger.Error("The fixed fn key is invalid.");
                             return false;
                         }
-                        if (configData.Keymap.WithFn[4] != 1)
+                        if (configData.Keymap.WithFn[ConstDefinition.KeyNumber_JapaneseLayout_RightFn] != 1)
                         {
                             logger.Error("The fixed fn key is invalid.");
                             return false;
@@ -272,14 +271,14 @@ namespace DravoTo.Models
                     }
                     else
                     {
-                        if (configData.Keymap.Normal[13] != 1 &&
-                        configData.Keymap.Normal[13] != 2)
+                        if (configData.Keymap.Normal[ConstDefinition.KeyNumber_JapaneseLayout_LeftFn] != 1 &&
+                        configData.Keymap.Normal[ConstDefinition.KeyNumber_JapaneseLayout_LeftFn] != 2)
                         {
                             logger.Error("The fixed fn key is invalid.");
                             return false;
                         }
-                        if (configData.Keymap.WithFn[13] != 1 &&
-                        configData.Keymap.WithFn[13] != 2)
+                        if (configData.Keymap.WithFn[ConstDefinition.KeyNumber_JapaneseLayout_LeftFn] != 1 &&
+                        configData.Keymap.WithFn[ConstDefinition.KeyNumber_JapaneseLayout_LeftFn] != 2)
                         {
                             logger.Error("The fixed fn key is invalid.");
                             return false;
@@ -287,12 +286,12 @@ namespace DravoTo.Models
                     }
                     break;
                 case KeyboardLayoutType.English:
-                    if (configData.Keymap.Normal[6] != 1)
+                    if (configData.Keymap.Normal[ConstDefinition.KeyNumber_EnglishLayout_Fn] != 1)
                     {
                         logger.Error("The fixed fn key is invalid.");
                         return false;
                     }
-                    if (configData.Keymap.WithFn[6] != 1)
+                    if (configData.Keymap.WithFn[ConstDefinition.KeyNumber_EnglishLayout_Fn] != 1)
                     {
                         logger.Error("The fixed fn key is invalid.");
                         return false;
@@ -390,11 +389,11 @@ namespace DravoTo.Models
         public ConfigData LoadKeymap(String path, KeyboardData keyboardData)
         {
             logger.Debug("Start");
-            String resultStr = this.ioManager.LoadFileAsString(path);
+            String json = this.ioManager.LoadFileAsString(path);
             ConfigData configData = new ConfigData();
             try
             {
-                configData = JsonConvert.DeserializeObject<ConfigData>(resultStr);
+                configData = JsonConvert.DeserializeObject<ConfigData>(json);
             }
             catch (JsonReaderException)
             {
@@ -405,10 +404,10 @@ namespace DravoTo.Models
             // 日本語配列でDIPスイッチ2がONの場合、Fnキーの設定を置き換える
             if ((this.keyboardLibrary.GetKeyboardLayoutType(configData.TypeNumber) == KeyboardLayoutType.Japanese) &&
                 (configData.DipSwitch[1] == true) &&
-                (configData.Keymap.Normal[13] == 224) &&
-                (configData.Keymap.WithFn[13] == 224))
+                (configData.Keymap.Normal[ConstDefinition.KeyNumber_JapaneseLayout_LeftFn] == 224) &&
+                (configData.Keymap.WithFn[ConstDefinition.KeyNumber_JapaneseLayout_LeftFn] == 224))
             {
-                configData.Keymap.WithFn[13] = 0;
+                configData.Keymap.WithFn[ConstDefinition.KeyNumber_JapaneseLayout_LeftFn] = 0;
             }
 
             this.CheckConfigFileFormat(configData, keyboardData);
@@ -531,20 +530,20 @@ namespace DravoTo.Models
                                     // A configured path that exists wins. If it is missing and no
                                     // bundled file is found, the configured path is still returned
                                     // as is.
-                                    string string_path = appConfigData.builtinFirmwareHybridEng;
+                                    string firmwarePath = appConfigData.builtinFirmwareHybridEng;
 
                                     // 設定されたハイブリッドの英語版のファームを見る（一つ目)
-                                    if (!File.Exists(string_path))
+                                    if (!File.Exists(firmwarePath))
                                     {
                                         // アプリケーションフォルダにファームが含まれるなら、それから見る
                                         string[] files = Directory.GetFiles(".\\Firmware\\", "SYROVO800_FW_A0??.hfb");
                                         if (0 < files.Count())
                                         {
                                             // バージョンの新しいファームを優先する
-                                            string_path = files.OrderByDescending(x => x).First();
+                                            firmwarePath = files.OrderByDescending(x => x).First();
                                         }
                                     }
-                                    return string_path;
+                                    return firmwarePath;
                                 }
                         }
                         return string.Empty;

@@ -12,16 +12,16 @@ namespace DravoTo.Models {
 		/// mark and otherwise reads UTF-8.
 		/// </summary>
 		public string LoadFileAsString(string filepath) {
-			using(StreamReader sw = new StreamReader(filepath)) {
-				return sw.ReadToEnd();
+			using(StreamReader reader = new StreamReader(filepath)) {
+				return reader.ReadToEnd();
 			}
 		}
 
 		public string LoadResourceFileAsString(string uri) {
 			// The uri must name a resource packaged with the application.
-			using(Stream str = Application.GetResourceStream(new Uri(uri)).Stream)
-			using(StreamReader sw = new StreamReader(str)) {
-				return sw.ReadToEnd();
+			using(Stream stream = Application.GetResourceStream(new Uri(uri)).Stream)
+			using(StreamReader reader = new StreamReader(stream)) {
+				return reader.ReadToEnd();
 			}
 		}
 
@@ -36,11 +36,11 @@ namespace DravoTo.Models {
 			byte[] ret;
 
 			try {
-				using(FileStream sw = new FileStream(filepath, FileMode.Open, FileAccess.Read)) {
-					ret = new byte[sw.Length];
+				using(FileStream stream = new FileStream(filepath, FileMode.Open, FileAccess.Read)) {
+					ret = new byte[stream.Length];
 					// Any open or read failure is rethrown wrapped, with the original error kept
 					// as the inner exception.
-					sw.Read(ret, 0, ret.Length);
+					stream.Read(ret, 0, ret.Length);
 				}
 			} catch(Exception ex) {
 				throw new Exception("Can't Create Directory", ex);

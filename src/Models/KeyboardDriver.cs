@@ -308,7 +308,7 @@ namespace DravoTo.Models
                 logger.Error($"Different Mode (Initial:[{keyboardData.Mode.ToString()}], Current:[{mode.ToString()}])");
                 return WriteToSYROVOResult.ModeMismatchError;
             }
-            if (!keyboardData.DipSwitch.SequenceEqual<bool>(dipSwitch))
+            if (!keyboardData.DipSwitch.SequenceEqual(dipSwitch))
             {
                 var initial = string.Join(", ", keyboardData.DipSwitch.Select(b => b.ToString()).ToArray());
                 var current = string.Join(", ", dipSwitch.Select(b => b.ToString()).ToArray());
@@ -329,8 +329,8 @@ namespace DravoTo.Models
             input[0] = 0xAA;
             input[1] = 0xAA;
             input[2] = 0x01;
-            input[3] = (byte)0;
-            input[4] = (byte)1;
+            input[3] = 0;
+            input[4] = 1;
             input[5] = (byte)state;
             // Each command reply echoes the command byte at offset 2 under a 0x55 0x55 header (85
             // = 0x55), answering the 0xAA 0xAA request header.
@@ -365,7 +365,7 @@ namespace DravoTo.Models
             // The reply payload starts after the six header bytes, which are two 0x55 bytes, the
             // command, two length bytes and the payload length. Fields are read back to back: 20 +
             // 4 + 16 + 8 + 8 + 1 = 57 bytes.
-            var parseStart = 6;
+            var parseStart = GET_KEYBOARD_INFORMATION_HEADER_LENGTH;
 
             var typeNumberAry = response.Skip(parseStart).Take(GET_KEYBOARD_INFORMATION_TYPENUMBER_LENGTH).ToArray();
             parseStart += GET_KEYBOARD_INFORMATION_TYPENUMBER_LENGTH;
@@ -449,8 +449,8 @@ namespace DravoTo.Models
                 return null;
             }
             // Six DIP switches are read from payload bytes 6 to 11. Any nonzero byte counts as on.
-            var dipSwitch = new bool[6];
-            for (int i = 0; i < 6; i++)
+            var dipSwitch = new bool[ConstDefinition.NumberOfDipsw];
+            for (int i = 0; i < ConstDefinition.NumberOfDipsw; i++)
             {
                 if (response[6 + i] == 0)
                 {
@@ -829,8 +829,8 @@ namespace DravoTo.Models
             input[0] = 0xAA;
             input[1] = 0xAA;
             input[2] = 0xD0;
-            input[3] = (byte)0;
-            input[4] = (byte)0;
+            input[3] = 0;
+            input[4] = 0;
             if (Write(input, "0xD0-1") == false)
             {
                 logger.Error("Can't start dumping the firmware.");
@@ -1240,11 +1240,11 @@ namespace DravoTo.Models
                     if (mode != KeyboardMode.Secret_Mode)
                     {
                         // get keymaps
-                        tmpKeyMapData.Normal = GetKeymap((KeyboardMode)mode, KeymapFnKey.Normal);
-                        tmpKeyMapShortCutPart.Normal = GetKeymapShortCutPart((KeyboardMode)mode, KeymapFnKey.Normal);
+                        tmpKeyMapData.Normal = GetKeymap(mode, KeymapFnKey.Normal);
+                        tmpKeyMapShortCutPart.Normal = GetKeymapShortCutPart(mode, KeymapFnKey.Normal);
 
-                        tmpKeyMapData.WithFn = GetKeymap((KeyboardMode)mode, KeymapFnKey.WithFn);
-                        tmpKeyMapShortCutPart.WithFn = GetKeymapShortCutPart((KeyboardMode)mode, KeymapFnKey.WithFn);
+                        tmpKeyMapData.WithFn = GetKeymap(mode, KeymapFnKey.WithFn);
+                        tmpKeyMapShortCutPart.WithFn = GetKeymapShortCutPart(mode, KeymapFnKey.WithFn);
 
                         if (tmpKeyMapData.Normal == null || tmpKeyMapShortCutPart.Normal == null ||
                             tmpKeyMapData.WithFn == null || tmpKeyMapShortCutPart.WithFn == null)
@@ -1270,8 +1270,8 @@ namespace DravoTo.Models
                     if (mode != KeyboardMode.Secret_Mode)
                     {
                         // Get keymaps
-                        keyboardData.Keymap.Normal = GetKeymap((KeyboardMode)mode, KeymapFnKey.Normal);
-                        keyboardData.Keymap.WithFn = GetKeymap((KeyboardMode)mode, KeymapFnKey.WithFn);
+                        keyboardData.Keymap.Normal = GetKeymap(mode, KeymapFnKey.Normal);
+                        keyboardData.Keymap.WithFn = GetKeymap(mode, KeymapFnKey.WithFn);
                         if (keyboardData.Keymap.Normal == null || keyboardData.Keymap.WithFn == null)
                         {
                             logger.Info("Can't get the keymaps");
@@ -1445,7 +1445,7 @@ namespace DravoTo.Models
                 }
                 // GetKeyboardMode's result is wrapped as nullable, so this null check cannot fire
                 // for a non-null return.
-                var mode = new KeyboardMode?(keyboardLibrary.GetKeyboardMode(keyboardData.TypeNumber, keyboardData.DipSwitch));
+                KeyboardMode? mode = keyboardLibrary.GetKeyboardMode(keyboardData.TypeNumber, keyboardData.DipSwitch);
                 if (mode == null)
                 {
                     logger.Error("Can't get keyboard mode.");
@@ -1661,7 +1661,7 @@ namespace DravoTo.Models
         {
             var keymapData = new WriteToKeyboardData(keyboardData.Keymap, keyboardData.SleepSetting);
 
-            var target = keyboardLibrary.GetEnglishLeftFnKeyNumber(typeNumber, dipSwitch);
+            var target = keyboardLibrary.GetLeftFnKeyNumber(typeNumber, dipSwitch);
             // A target of 0 or below is treated as "no such key" for this layout, and nothing is
             // written.
             if (target > 0)

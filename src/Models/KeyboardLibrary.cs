@@ -448,7 +448,7 @@ namespace DravoTo.Models
         /// Only the Japanese layout with DIP switch 2 off has a left Fn key; it is the only place
         /// where IsValidKeymap accepts the code 0x02.
         /// </summary>
-        public int GetEnglishLeftFnKeyNumber(string typeNumber, bool[] dipSwitch)
+        public int GetLeftFnKeyNumber(string typeNumber, bool[] dipSwitch)
         {
             if (this.GetKeyboardLayoutType(typeNumber) == KeyboardLayoutType.Japanese && !dipSwitch[1])
             {
@@ -464,7 +464,7 @@ namespace DravoTo.Models
         /// </summary>
         public bool IsNeedToChangeFirmForLeftFnKeyCode(string typeNumber, bool[] dipSwitch, string oldFirmVersion)
         {
-            return 0 < this.GetEnglishLeftFnKeyNumber(typeNumber, dipSwitch) &&
+            return 0 < this.GetLeftFnKeyNumber(typeNumber, dipSwitch) &&
                 ToolUtility.CompareFirmVersion(oldFirmVersion, this.GetOldFirmVersion(typeNumber)) < 0;
         }
 
@@ -475,7 +475,7 @@ namespace DravoTo.Models
         /// </summary>
         public bool IsChangeableLeftFnKeyCode(string typeNumber, bool[] dipSwitch, string firmVersion, KeymapData keymapData)
         {
-            int leftFn = this.GetEnglishLeftFnKeyNumber(typeNumber, dipSwitch);
+            int leftFn = this.GetLeftFnKeyNumber(typeNumber, dipSwitch);
             return 0 < leftFn &&
                 0 <= ToolUtility.CompareFirmVersion(firmVersion, this.GetOldFirmVersion(typeNumber)) &&
                 keymapData.Normal[leftFn] == UsageId_Fn &&

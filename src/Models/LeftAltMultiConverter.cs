@@ -8,17 +8,17 @@ namespace DravoTo.Models
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            bool isLeftShiftChecked = false;
+            bool isChecked = false;
             // True only when values[0] is set and values[1] is clear.
             if ((bool)values[0] && !(bool)values[1])
             {
-                isLeftShiftChecked = true;
+                isChecked = true;
             }
             else
             {
-                isLeftShiftChecked = false;
+                isChecked = false;
             }
-            return isLeftShiftChecked;
+            return isChecked;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

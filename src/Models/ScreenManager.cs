@@ -26,7 +26,7 @@ namespace DravoTo.Models
         {
             // Before the main window has a presentation source this returns 1.0, meaning no
             // scaling.
-            var source = PresentationSource.FromVisual((Visual)Application.Current.MainWindow);
+            var source = PresentationSource.FromVisual(Application.Current.MainWindow);
 
             double dpiX = 1.0;
             double dpiY = 1.0;

@@ -9,18 +9,18 @@ namespace DravoTo.Models
     {
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            BitmapImage i = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift_w.png"));
+            BitmapImage image = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift_w.png"));
             // A null or unset binding value (not yet a bool) shows the "_w" icon.
             if (values[0] is bool isOn && isOn)
             {
                 // True picks Shift.png, false the "_w" icon; each call makes a new image.
-                i = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift.png"));
+                image = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift.png"));
             }
             else
             {
-                i = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift_w.png"));
+                image = new BitmapImage(new Uri("pack://application:,,,/Resources/icons/Shift_w.png"));
             }
-            return i;
+            return image;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

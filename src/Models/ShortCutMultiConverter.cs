@@ -12,10 +12,10 @@ namespace DravoTo.Models
         /// </summary>
         public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            string str = "";
+            string label = "";
             // Slots for keys that are not pressed stay null, and adding null to a string adds
             // nothing.
-            string[] ParaModifiers = new string[8];
+            string[] modifierNames = new string[8];
             if (values != null)
             {
                 for (int i = 0; i < 8; i++)
@@ -25,28 +25,28 @@ namespace DravoTo.Models
                         switch (i)
                         {
                             case 0:
-                                ParaModifiers[i] = "Control+";
+                                modifierNames[i] = "Control+";
                                 break;
                             case 1:
-                                ParaModifiers[i] = "Shift+";
+                                modifierNames[i] = "Shift+";
                                 break;
                             case 2:
-                                ParaModifiers[i] = "Alt/Opt+";
+                                modifierNames[i] = "Alt/Opt+";
                                 break;
                             case 3:
-                                ParaModifiers[i] = "Win⌘+";
+                                modifierNames[i] = "Win⌘+";
                                 break;
                             case 4:
-                                ParaModifiers[i] = "Control R+";
+                                modifierNames[i] = "Control R+";
                                 break;
                             case 5:
-                                ParaModifiers[i] = "Shift R+";
+                                modifierNames[i] = "Shift R+";
                                 break;
                             case 6:
-                                ParaModifiers[i] = "Alt/Opt R+";
+                                modifierNames[i] = "Alt/Opt R+";
                                 break;
                             case 7:
-                                ParaModifiers[i] = "Win⌘ R+";
+                                modifierNames[i] = "Win⌘ R+";
                                 break;
 
                         }
@@ -57,21 +57,19 @@ namespace DravoTo.Models
 
             for (int i = 0; i < 8; i++)
             {
-                str += ParaModifiers[i];
+                label += modifierNames[i];
             }
 
             // The key name always comes last; for example only Shift set with "A" gives "Shift+A".
-            str += (string)values[8];
+            label += (string)values[8];
 
-            return str;
+            return label;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
             // This only splits on spaces and returns strings, not the bools Convert reads.
-            string[] items = ((string)value).Split(' ');
-            object[] strs = items;
-            return strs;
+            return ((string)value).Split(' ');
         }
     }
 

@@ -160,7 +160,7 @@ namespace DravoTo.Tests
 			Assert.False(this.keyboardLibrary.IsNeedToChangeFirmForLeftFnKeyCode("SY-HB02J", DipSwitch(false, true), OldFirmware));
 			Assert.False(this.keyboardLibrary.IsNeedToChangeFirmForLeftFnKeyCode("SY-HB02E", dipSwitch, OldFirmware));
 
-			int leftFn = this.keyboardLibrary.GetEnglishLeftFnKeyNumber("SY-HB02J", dipSwitch);
+			int leftFn = this.keyboardLibrary.GetLeftFnKeyNumber("SY-HB02J", dipSwitch);
 			keymap.Normal[leftFn] = keymap.WithFn[leftFn] = 2;
 
 			Assert.True(ToolUtility.IsSameKeymap(keymap, this.keyboardLibrary.GetDefaultKeymapData("SY-HB02J", dipSwitch, NewFirmware, false)));
