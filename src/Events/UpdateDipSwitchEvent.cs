@@ -1,3 +1,4 @@
+using DravoTo.Models;
 using Prism.Events;
 
 namespace DravoTo.Events
@@ -21,7 +22,7 @@ namespace DravoTo.Events
         {
             Status = status;
             TargetName = targetName;
-            ErrorStatus = new bool[6];
+            ErrorStatus = new bool[ConstDefinition.NumberOfDipsw];
         }
 
         /// <summary>

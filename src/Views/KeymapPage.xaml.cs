@@ -113,11 +113,11 @@ namespace DravoTo.Views
 #pragma warning restore SA1009  // Closing brackets must be spaced correctly
 #pragma warning restore SA1011  // Closing square brackets must be spaced correctly
 
-            foreach (var v in types)
+            foreach (var type in types)
             {
                 // On a tunnelling preview event, e.Source is the element hit inside this grid, not
                 // the grid itself.
-                if (e.Source.GetType() == v)
+                if (e.Source.GetType() == type)
                 {
                     return;
                 }
@@ -213,52 +213,52 @@ namespace DravoTo.Views
             rightKeyList.Add(32);
 
             // 配置
-            int[] widths = new int[] { 15, 14, 13, 13, 5 };
+            int[] countPerLine = new int[] { 15, 14, 13, 13, 5 };
             WrapPanel[] wrapPanels = new WrapPanel[] { this.WrapEnglishKeyboard1, this.WrapEnglishKeyboard2, this.WrapEnglishKeyboard3, this.WrapEnglishKeyboard4 , this.WrapEnglishKeyboard5 };
 
             // 鍵盤
-            int startKeyNumber = 43 + 17; // 英語の初期値
+            int keyNumber = 43 + 17; // 英語の初期値
 
-            // Key numbers count down from 60, because the row widths 15 + 14 + 13 + 13 + 5 add up
+            // Key numbers count down from 60, because the row counts 15 + 14 + 13 + 13 + 5 add up
             // to 60. Row 0 holds 60..46, row 1 holds 45..32, row 2 holds 31..19, row 3 holds 18..7
             // and row 4 holds 5..1.
             for (int i = 0; i < 5; i++)
             {
-                for (int j = 0; j < widths[i]; j++)
+                for (int j = 0; j < countPerLine[i]; j++)
                 {
                     // この位置には後でFnキーを配置するので、キー番号だけ進める
-                    if (startKeyNumber == (6))
+                    if (keyNumber == ConstDefinition.KeyNumber_EnglishLayout_Fn)
                     {
                         // Number 6 gets no AssignKey but still uses up one slot, so row 3 ends
                         // with 11 keys. The Fn key added after the loop fills that gap at the end
                         // of the row.
-                        startKeyNumber--;
+                        keyNumber--;
                         continue;
                     }
                     else
                     {
                         // キーを生成
-                        AssignKey assignKey = this.viewModel.resourceManager.GetAssignKey(startKeyNumber, wrapPanels[i].Children);
+                        AssignKey assignKey = this.viewModel.resourceManager.GetAssignKey(keyNumber, wrapPanels[i].Children);
 
                         // configを反映
                         assignKey.Width = assignKey.Height = 35;
 
                         // 一部のキーの幅を変更
-                        if (widthKeyDictionary.ContainsKey(startKeyNumber))
+                        if (widthKeyDictionary.ContainsKey(keyNumber))
                         {
                             // A width in this table replaces the default 35 for that key number.
                             // Key 3 is 214 wide, the widest key on the bottom row.
-                            assignKey.Width = widthKeyDictionary[startKeyNumber];
+                            assignKey.Width = widthKeyDictionary[keyNumber];
                         }
 
                         // 一部のキーで 中央合わせのキーのセット
-                        if (centerKeyList.Contains(startKeyNumber))
+                        if (centerKeyList.Contains(keyNumber))
                         {
                             assignKey.KeyTextStackPanel.HorizontalAlignment = HorizontalAlignment.Center;
                         }
 
                         // 一部のキーで 右寄せのキーのセット
-                        if (rightKeyList.Contains(startKeyNumber))
+                        if (rightKeyList.Contains(keyNumber))
                         {
                             assignKey.KeyTextStackPanel.HorizontalAlignment = HorizontalAlignment.Right;
                         }
@@ -268,7 +268,7 @@ namespace DravoTo.Views
                         margin.Right = 2;
                         // Key 5 is the first key of the bottom row. Its 60 left margin shifts that
                         // whole row to the right.
-                        if (startKeyNumber == 5)
+                        if (keyNumber == ConstDefinition.KeyNumber_EnglishLayout_LeftAlt)
                         {
                             margin.Left = 60;
                         }
@@ -276,26 +276,26 @@ namespace DravoTo.Views
                         assignKey.Margin = margin;
 
                         // キーナンバーをセットして　UIを追加
-                        assignKey.KeyNumber = startKeyNumber;
+                        assignKey.KeyNumber = keyNumber;
                         wrapPanels[i].Children.Add(assignKey);
 
                         // 次のキー番号に進める
-                        startKeyNumber--;
+                        keyNumber--;
                     }
                 }
             }
 
             // FnKeyの表示
-            int lastListIndex = widths.Count() - 2;
-            // widths.Count() - 2 is index 3, the row that ended at the skipped number 6. This call
+            int fnKeyRowIndex = countPerLine.Count() - 2;
+            // countPerLine.Count() - 2 is index 3, the row that ended at the skipped number 6. This call
             // must come after the loop so the Fn key lands last in that row.
-            AssignFnKey assignFnKey = this.viewModel.resourceManager.GetAssignFnKey(wrapPanels[lastListIndex].Children);
+            AssignFnKey assignFnKey = this.viewModel.resourceManager.GetAssignFnKey(wrapPanels[fnKeyRowIndex].Children);
             assignFnKey.Width = 36;
             assignFnKey.Height = 35;
             var assignFnKeyMargin = assignFnKey.Margin;
             assignFnKeyMargin.Right = 2;
             assignFnKey.Margin = assignFnKeyMargin;
-            wrapPanels[lastListIndex].Children.Add(assignFnKey);
+            wrapPanels[fnKeyRowIndex].Children.Add(assignFnKey);
         }
 
         /// <summary>
@@ -420,31 +420,31 @@ namespace DravoTo.Views
 #pragma warning restore SA1011  // Closing square brackets must be spaced correctly
 
             // 配置
-            int[] widths = new int[] { 15, 13, 14, 14, 13 };
+            int[] countPerLine = new int[] { 15, 13, 14, 14, 13 };
             WrapPanel[] wrapPanels = new WrapPanel[] { this.WrapJapaneseKeyboard1, this.WrapJapaneseKeyboard2, this.WrapJapaneseKeyboard3, this.WrapJapaneseKeyboard4, this.WrapJapaneseKeyboard5 };
 
             // 鍵盤
-            int startKeyNumber = 15 + 54; // 日本語の初期値
+            int keyNumber = 15 + 54; // 日本語の初期値
 
-            // Key numbers count down from 69, because the row widths 15 + 13 + 14 + 14 + 13 add up
+            // Key numbers count down from 69, because the row counts 15 + 13 + 14 + 14 + 13 add up
             // to 69.
             for (int i = 0; i < 5; i++)
             {
-                for (int j = 0; j < widths[i]; j++)
+                for (int j = 0; j < countPerLine[i]; j++)
                 {
                     // この番号はレイアウトに配置済みのEnterキーを使う
-                    if (startKeyNumber == (41))
+                    if (keyNumber == ConstDefinition.KeyNumber_JapaneseLayout_Enter)
                     {
                         // Number 41 is the Enter key placed in the XAML, which spans two rows. The
                         // loop only right-aligns its text and uses up the slot, without creating a
                         // key.
                         this.Enter.KeyTextStackPanel.HorizontalAlignment = HorizontalAlignment.Right;
-                        startKeyNumber--;
+                        keyNumber--;
                         continue;
                     }
 
                     // DIPスイッチの設定に応じてFnキーを配置する
-                    if (!this.viewModel.keyboardData.DipSwitch[1] && startKeyNumber == (13))
+                    if (!this.viewModel.keyboardData.DipSwitch[1] && keyNumber == ConstDefinition.KeyNumber_JapaneseLayout_LeftFn)
                     {
                         // キーを生成
                         AssignFnKey assignFnKey = this.viewModel.resourceManager.GetAssignFnKey(wrapPanels[i].Children);
@@ -457,11 +457,11 @@ namespace DravoTo.Views
                         margin.Right = 1;
 
                         // 一部のキーで 右の隙間を変える
-                        if (rightKeyDictionary.ContainsKey(startKeyNumber))
+                        if (rightKeyDictionary.ContainsKey(keyNumber))
                         {
                             // Slot 13 gets a 9 right gap and slot 4 gets a 10 right gap. This
                             // holds whether the slot shows the Fn key or an ordinary key.
-                            margin.Right = rightKeyDictionary[startKeyNumber];
+                            margin.Right = rightKeyDictionary[keyNumber];
                         }
 
                         assignFnKey.Margin = margin;
@@ -470,7 +470,7 @@ namespace DravoTo.Views
                         // shared decrement below.
                         wrapPanels[i].Children.Add(assignFnKey);
                     }
-                    else if (this.viewModel.keyboardData.DipSwitch[1] && startKeyNumber == (4))
+                    else if (this.viewModel.keyboardData.DipSwitch[1] && keyNumber == ConstDefinition.KeyNumber_JapaneseLayout_RightFn)
                     {
                         // キーを生成
                         AssignFnKey assignFnKey = this.viewModel.resourceManager.GetAssignFnKey(wrapPanels[i].Children);
@@ -483,9 +483,9 @@ namespace DravoTo.Views
                         margin.Right = 1;
 
                         // 一部のキーで 右の隙間を変える
-                        if (rightKeyDictionary.ContainsKey(startKeyNumber))
+                        if (rightKeyDictionary.ContainsKey(keyNumber))
                         {
-                            margin.Right = rightKeyDictionary[startKeyNumber];
+                            margin.Right = rightKeyDictionary[keyNumber];
                         }
 
                         assignFnKey.Margin = margin;
@@ -495,19 +495,19 @@ namespace DravoTo.Views
                     else
                     {
                         // キーを生成
-                        AssignKey assignKey = this.viewModel.resourceManager.GetAssignKey(startKeyNumber, wrapPanels[i].Children);
+                        AssignKey assignKey = this.viewModel.resourceManager.GetAssignKey(keyNumber, wrapPanels[i].Children);
 
                         // configを反映
                         assignKey.Width = assignKey.Height = 35;
 
                         // 一部のキーの幅を変更
-                        if (widthKeyDictionary.ContainsKey(startKeyNumber))
+                        if (widthKeyDictionary.ContainsKey(keyNumber))
                         {
-                            assignKey.Width = widthKeyDictionary[startKeyNumber];
+                            assignKey.Width = widthKeyDictionary[keyNumber];
                         }
 
                         // 一部のキーで 中央合わせのキーのセット
-                        if (centerKeyList.Contains(startKeyNumber))
+                        if (centerKeyList.Contains(keyNumber))
                         {
                             assignKey.KeyTextStackPanel.HorizontalAlignment = HorizontalAlignment.Center;
                         }
@@ -516,20 +516,20 @@ namespace DravoTo.Views
                         margin.Right = 1;
 
                         // 一部のキーで 右の隙間を変える
-                        if (rightKeyDictionary.ContainsKey(startKeyNumber))
+                        if (rightKeyDictionary.ContainsKey(keyNumber))
                         {
-                            margin.Right = rightKeyDictionary[startKeyNumber];
+                            margin.Right = rightKeyDictionary[keyNumber];
                         }
 
                         assignKey.Margin = margin;
 
                         // キーナンバーをセットして　UIを追加
-                        assignKey.KeyNumber = startKeyNumber;
+                        assignKey.KeyNumber = keyNumber;
                         wrapPanels[i].Children.Add(assignKey);
                     }
 
                     // 次のキー番号に進める
-                    startKeyNumber--;
+                    keyNumber--;
                 }
             }
         }

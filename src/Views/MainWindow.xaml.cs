@@ -131,8 +131,8 @@ namespace DravoTo.Views
         void EnableCloseButtonAndMenu()
         {
             this.IsCloseButtonEnabled = true;
-            var cHWnd = new WindowInteropHelper(this);
-            System.IntPtr hMenu = GetSystemMenu(cHWnd.Handle, false);
+            var interopHelper = new WindowInteropHelper(this);
+            System.IntPtr hMenu = GetSystemMenu(interopHelper.Handle, false);
             // MF_BYCOMMAND is zero, so passing it alone means "enabled", with the item identified
             // by its SC_CLOSE command id.
             EnableMenuItem(hMenu, SC_CLOSE, MF_BYCOMMAND);
@@ -146,8 +146,8 @@ namespace DravoTo.Views
             // Greying only the MahApps button would still leave Close in the system menu and
             // Alt+F4, so the system-menu item is greyed as well.
             this.IsCloseButtonEnabled = false;
-            var cHWnd = new WindowInteropHelper(this);
-            System.IntPtr hMenu = GetSystemMenu(cHWnd.Handle, false);
+            var interopHelper = new WindowInteropHelper(this);
+            System.IntPtr hMenu = GetSystemMenu(interopHelper.Handle, false);
             EnableMenuItem(hMenu, SC_CLOSE, MF_GRAYED);
         }
 

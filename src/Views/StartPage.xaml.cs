@@ -49,7 +49,7 @@ namespace DravoTo.Views
         private void PreviewMouseLeftButtonDownCommand(object sender, MouseButtonEventArgs e)
         {
             // The exact runtime type is compared, so subclasses of these types still set the flag.
-            Type[] writeTargets =
+            Type[] ignoredTypes =
             {
                 //仮想キーボードの押下には反応させない
                 typeof(AssignKey),
@@ -57,9 +57,9 @@ namespace DravoTo.Views
                 //タブコントロールには反応させない
                 typeof(TabItem),
             };
-            foreach (var writeTarget in writeTargets)
+            foreach (var ignoredType in ignoredTypes)
             {
-                if (e.Source.GetType() == writeTarget)
+                if (e.Source.GetType() == ignoredType)
                 {
                     return;
                 }

@@ -84,7 +84,7 @@ namespace DravoTo.Views
 
         private string currentTypeNumber = "";
 
-        private bool[] currentDipSwitch = new bool[6];
+        private bool[] currentDipSwitch = new bool[ConstDefinition.NumberOfDipsw];
 
         private bool isInteractive = true;
 
@@ -158,7 +158,6 @@ namespace DravoTo.Views
                 if (isModified)
                 {
                     this.EnterBackgroundForModified.Visibility = System.Windows.Visibility.Visible;
-                    var color = viewModel.keyboardLibrary.GetKeyboardColor(viewModel.keyboardData.TypeNumber);
                     var layout = viewModel.keyboardLibrary.GetKeyboardLayoutType(viewModel.keyboardData.TypeNumber);
                     // The first argument -1 keeps the current usage; modified keys go back to the
                     // white label images.
@@ -171,7 +170,6 @@ namespace DravoTo.Views
                 if (isModified)
                 {
                     this.BackgroundForModified.Visibility = System.Windows.Visibility.Visible;
-                    var color = viewModel.keyboardLibrary.GetKeyboardColor(viewModel.keyboardData.TypeNumber);
                     var layout = viewModel.keyboardLibrary.GetKeyboardLayoutType(viewModel.keyboardData.TypeNumber);
                     UpdateLabel(-1, KeyboardColorType.White, layout);
                 }
@@ -247,7 +245,7 @@ namespace DravoTo.Views
             // another key does not click here.
             if (this.isLeftMouseDown)
             {
-                viewModel.logger.Debug("Clicked!", "PreviewMouseLeftButtonUpCommand", "D:\\Work\\syrovo-KeymapTool-Win\\DravoTo\\Views\\Controls\\VirtualKey.xaml.cs", 219);
+                viewModel.logger.Debug("Clicked!");
                 // The reset must be published before this key sets its own clicked mask. Otherwise
                 // this key's own listener would hide the mask again.
                 this.viewModel.eventAggregator.GetEvent<ResetVirtualKeyEvent>().Publish();
@@ -416,7 +414,6 @@ namespace DravoTo.Views
 
 
 
-            int totalResult = viewModel.propertyData.TotalResult;
             var defaultKeymapData = viewModel.keyboardLibrary.GetDefaultKeymapData(keyboardData.TypeNumber, keyboardData.DipSwitch, keyboardData.FirmVersion, false);
 
 

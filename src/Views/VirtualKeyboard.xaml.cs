@@ -493,10 +493,10 @@ namespace DravoTo.Views
                         // it. Here the number is only consumed and that control's circle image and
                         // text are positioned.
                         keyNumber--;
-                        Thickness _margin = virtualKey.ShortCutCircleImage.Margin;
-                        _margin.Left = 9;
-                        _margin.Bottom = 2;
-                        Enter.ShortCutCircleImage.Margin = _margin;
+                        Thickness circleImageMargin = virtualKey.ShortCutCircleImage.Margin;
+                        circleImageMargin.Left = 9;
+                        circleImageMargin.Bottom = 2;
+                        Enter.ShortCutCircleImage.Margin = circleImageMargin;
                         Enter.KeyTextStackPanel.HorizontalAlignment = HorizontalAlignment.Right;
                         continue;
                     }
