@@ -148,37 +148,37 @@ namespace DravoTo.ViewModels
     public int SelectedFnKeyNo
     {
       get { return this.selectedFnKeyNo; }
-      set { this.SetProperty<int>(ref this.selectedFnKeyNo, value); }
+      set { this.SetProperty(ref this.selectedFnKeyNo, value); }
     }
 
     public string FirmDataPath
     {
       get { return this.firmDataPath; }
-      set { this.SetProperty<string>(ref this.firmDataPath, value); }
+      set { this.SetProperty(ref this.firmDataPath, value); }
     }
 
     public Visibility NextVersionVisibility
     {
       get { return this.nextVersionVisibility; }
-      set { this.SetProperty<Visibility>(ref this.nextVersionVisibility, value); }
+      set { this.SetProperty(ref this.nextVersionVisibility, value); }
     }
 
     public Object PrevVersion
     {
       get { return this.prevVersion; }
-      set { this.SetProperty<object>(ref this.prevVersion, value); }
+      set { this.SetProperty(ref this.prevVersion, value); }
     }
 
     public Object NextVersion
     {
       get { return this.nextVersion; }
-      set { this.SetProperty<object>(ref this.nextVersion, value); }
+      set { this.SetProperty(ref this.nextVersion, value); }
     }
 
     public bool WriteButtonIsEnabled
     {
       get { return this.writeButtonIsEnabled; }
-      set { this.SetProperty<bool>(ref this.writeButtonIsEnabled, value); }
+      set { this.SetProperty(ref this.writeButtonIsEnabled, value); }
     }
 
     public bool IsGoToBackPageEnabled
@@ -186,26 +186,26 @@ namespace DravoTo.ViewModels
       get { return this.isGoToBackPageEnabled; }
       set
       {
-        this.SetProperty<bool>(ref this.isGoToBackPageEnabled, value);
+        this.SetProperty(ref this.isGoToBackPageEnabled, value);
       }
     }
 
         public Visibility VersionCautionLabelVisibility
     {
       get { return this.versionCautionLabelVisibility; }
-      set { this.SetProperty<Visibility>(ref this.versionCautionLabelVisibility, value); }
+      set { this.SetProperty(ref this.versionCautionLabelVisibility, value); }
     }
 
     public Visibility PrevVersionVisibility
     {
       get { return this.prevVersionVisibility; }
-      set { this.SetProperty<Visibility>(ref this.prevVersionVisibility, value); }
+      set { this.SetProperty(ref this.prevVersionVisibility, value); }
     }
 
     public Visibility PrevVersionBootVisibility
     {
       get { return this.prevVersionBootVisibility; }
-      set { this.SetProperty<Visibility>(ref this.prevVersionBootVisibility, value); }
+      set { this.SetProperty(ref this.prevVersionBootVisibility, value); }
     }
 
     private void SetCommands()
@@ -241,7 +241,7 @@ namespace DravoTo.ViewModels
 
     public async Task<bool> Reloaded(string firmVersion)
     {
-      var result = new KeyboardData();
+      KeyboardData result = null;
         // The driver call runs off the UI thread so the page stays responsive while the keyboard
         // is queried.
         await Task.Run(() => { return result = this.keyboardDriver.GetAllKeyboardInformation();});

@@ -276,7 +276,7 @@ namespace DravoTo.ViewModels
 		/// </summary>
 		private void Subscribe()
 		{
-			eventAggregator.GetEvent<ChangeHelpMenuButtonEnabledEvent>().Subscribe(ChangeHelpMenuButtonEnabledEventdListener);
+			eventAggregator.GetEvent<ChangeHelpMenuButtonEnabledEvent>().Subscribe(ChangeHelpMenuButtonEnabledEventListener);
 		}
 
 		/// <summary>
@@ -284,14 +284,14 @@ namespace DravoTo.ViewModels
 		/// </summary>
 		private void Unsubscribe()
 		{
-			eventAggregator.GetEvent<ChangeHelpMenuButtonEnabledEvent>().Unsubscribe(ChangeHelpMenuButtonEnabledEventdListener);
+			eventAggregator.GetEvent<ChangeHelpMenuButtonEnabledEvent>().Unsubscribe(ChangeHelpMenuButtonEnabledEventListener);
 		}
 
 		/// <summary>
 		/// ボタンの有効状態を変更する
 		/// </summary>
 		/// <param name="entity"></param>
-		private void ChangeHelpMenuButtonEnabledEventdListener(ChangeHelpMenuButtonEnabledEventEntity entity)
+		private void ChangeHelpMenuButtonEnabledEventListener(ChangeHelpMenuButtonEnabledEventEntity entity)
 		{
 			IsRollbackButtonEnabled = entity.IsRollbackButtonEnabled;
 			IsReturnToInitialLabelButtonEnabled = entity.IsReturnToInitialLabelButtonEnabled;

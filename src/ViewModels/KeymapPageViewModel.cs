@@ -376,7 +376,7 @@ namespace DravoTo.ViewModels
         {
             // On the Japanese layout with DIP switch 2 on, key 4 on the normal layer is expected
             // to hold usage id 1. If any other value is there, the warning is shown.
-            if (keyboardLibrary.GetKeyboardLayoutType(keyboardData.TypeNumber) == KeyboardLayoutType.Japanese && keyboardData.DipSwitch[1] == true && currentKeymapData.keymap.Normal[4] != 1)
+            if (keyboardLibrary.GetKeyboardLayoutType(keyboardData.TypeNumber) == KeyboardLayoutType.Japanese && keyboardData.DipSwitch[1] == true && currentKeymapData.keymap.Normal[ConstDefinition.KeyNumber_JapaneseLayout_RightFn] != 1)
             {
                 RightFnChangedWarningVisibility = Visibility.Visible;
             }
@@ -387,7 +387,7 @@ namespace DravoTo.ViewModels
         }
         void UpdateAfterKeymapChange()
         {
-            var entity = new Events.EditMenu.ChangeHelpMenuButtonEnabledEventEntity();
+            var entity = new ChangeHelpMenuButtonEnabledEventEntity();
 
             // Rollback is offered whenever the working data differs from what the keyboard holds,
             // in either keymap or sleep setting.
@@ -776,8 +776,8 @@ namespace DravoTo.ViewModels
             // to the sleep selection does not run. Setting SelectedSleepTimeNo below therefore
             // does not push a second history entry or write the setting back.
             IsSelectionChanged = false;
-            // NoData leaves the current sleep setting as it is. Subtracting 1 from NoData would
-            // not give a valid list index.
+            // NoPowerSaving leaves the current sleep setting as it is. Subtracting 1 from
+            // NoPowerSaving would not give a valid list index.
             if (sleepSetting != Models.SleepSetting.NoPowerSaving)
             {
                 currentKeymapData.SleepSetting = sleepSetting;

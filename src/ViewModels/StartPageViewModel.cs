@@ -178,7 +178,7 @@ namespace DravoTo.ViewModels
             if (isKeymapChangeable
                 && this.keyboardLibrary.GetKeyboardLayoutType(this.keyboardData.TypeNumber) == KeyboardLayoutType.Japanese
                 && this.keyboardData.DipSwitch[1] == true
-                && this.keyboardData.Keymap.Normal[4] != 1)
+                && this.keyboardData.Keymap.Normal[ConstDefinition.KeyNumber_JapaneseLayout_RightFn] != 1)
             {
                 this.RightFnChangedWarningVisibility = Visibility.Visible;
             }
