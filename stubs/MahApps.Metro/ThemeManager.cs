@@ -9,15 +9,11 @@ namespace MahApps.Metro
 {
 	public class Accent
 	{
-		public string Name { get; set; }
-
 		public ResourceDictionary Resources { get; set; }
 	}
 
 	public class AppTheme
 	{
-		public string Name { get; set; }
-
 		public ResourceDictionary Resources { get; set; }
 	}
 
@@ -27,8 +23,8 @@ namespace MahApps.Metro
 
 		private static readonly Dictionary<string, AppTheme> appThemes = new Dictionary<string, AppTheme>
 		{
-			{ "BaseLight", new AppTheme { Name = "BaseLight", Resources = new ResourceDictionary() } },
-			{ "BaseDark", new AppTheme { Name = "BaseDark", Resources = new ResourceDictionary() } },
+			{ "BaseLight", new AppTheme { Resources = new ResourceDictionary() } },
+			{ "BaseDark", new AppTheme { Resources = new ResourceDictionary() } },
 		};
 
 		public static bool AddAccent(string name, Uri resourceAddress)
@@ -37,7 +33,7 @@ namespace MahApps.Metro
 			{
 				return false;
 			}
-			accents[name] = new Accent { Name = name, Resources = new ResourceDictionary { Source = resourceAddress } };
+			accents[name] = new Accent { Resources = new ResourceDictionary { Source = resourceAddress } };
 			return true;
 		}
 

@@ -30,9 +30,7 @@ namespace Prism.Commands
 
 		public void Execute() => this.executeMethod();
 
-		public bool CanExecute() => this.canExecuteMethod();
-
-		bool ICommand.CanExecute(object parameter) => this.CanExecute();
+		bool ICommand.CanExecute(object parameter) => this.canExecuteMethod();
 
 		void ICommand.Execute(object parameter) => this.Execute();
 	}

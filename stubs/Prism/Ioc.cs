@@ -22,8 +22,6 @@ namespace Prism.Ioc
 	/// </summary>
 	public interface IContainerRegistry
 	{
-		void Register<TFrom, TTo>() where TTo : TFrom;
-
 		void RegisterSingleton<TFrom, TTo>() where TTo : TFrom;
 
 		void RegisterSingleton<T>();
@@ -49,8 +47,6 @@ namespace Prism.Ioc
 		internal readonly IUnityContainer Instance = new UnityContainer();
 
 		public object Resolve(Type type) => this.Instance.Resolve(type);
-
-		public void Register<TFrom, TTo>() where TTo : TFrom => this.Instance.RegisterType<TFrom, TTo>();
 
 		public void RegisterSingleton<TFrom, TTo>() where TTo : TFrom => this.Instance.RegisterSingleton<TFrom, TTo>();
 
