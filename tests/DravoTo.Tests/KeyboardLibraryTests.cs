@@ -12,7 +12,7 @@ using Xunit;
 namespace DravoTo.Tests
 {
 	/// <summary>
-	/// The model table's rules the keymap, file and firmware jobs rest on: special keys and their
+	/// The model table's rules the keymap, file and firmware code rests on: special keys and their
 	/// fixed Fn partners, modes from DIP switches, the left Fn code, and factory keymaps that
 	/// FileManager saves and accepts again.
 	/// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 namespace DravoTo.Tests
 {
 	/// <summary>
-	/// The version, CRC, byte order and shortcut rules the keyboard and file jobs rest on.
+	/// The version, CRC, byte order and shortcut rules the keyboard and file code rests on.
 	/// </summary>
 	public class ToolUtilityTests
 	{
