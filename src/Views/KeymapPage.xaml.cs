@@ -287,8 +287,8 @@ namespace DravoTo.Views
 
             // FnKeyの表示
             int fnKeyRowIndex = countPerLine.Count() - 2;
-            // countPerLine.Count() - 2 is index 3, the row that ended at the skipped number 6. This call
-            // must come after the loop so the Fn key lands last in that row.
+            // countPerLine.Count() - 2 is index 3, the row that ended at the skipped number 6. This
+            // call must come after the loop so the Fn key lands last in that row.
             AssignFnKey assignFnKey = this.viewModel.resourceManager.GetAssignFnKey(wrapPanels[fnKeyRowIndex].Children);
             assignFnKey.Width = 36;
             assignFnKey.Height = 35;
